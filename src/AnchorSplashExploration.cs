@@ -39,6 +39,9 @@ namespace explorationbridge
             length = ropeController.currentLength;
             // Re-read every frame because the anchor moves under physics once unlocked.
             pos = anchor.transform.Find("bottom att").transform.position;
+            // a pay-out breaks the run of wound frames
+            if (length > 0)
+                frameCounter = 0;
 
             // Runs once per release: anchorLocked is cleared here and set again only after the
             // rope returns to zero length.

@@ -29,6 +29,22 @@ namespace explorationbridge
 
         private const string GeneratedFolder = "Assets/ExplorationCombinedMeshes";
 
+        // the inspector's combine and revert toggles run once, then turn themselves off
+        private void Update()
+        {
+            if (combine)
+            {
+                combine = false;
+                CombineMeshesInEditor();
+            }
+
+            if (revert)
+            {
+                revert = false;
+                RevertMeshesInEditor();
+            }
+        }
+
         public void CombineMeshesInEditor()
         {
             if (combinedObjects != null && combinedObjects.Length > 0)
