@@ -20,7 +20,7 @@ namespace explorationbridge
             combiner.limitRange = 10f;
         }
 
-        // a child of parent holding a mesh of the given vertices
+        // a child of parent holding a mesh of vertexCount vertices
         private MeshRenderer Piece(Transform parent, Vector3 position, Material material, int vertexCount = 3)
         {
             GameObject piece = new GameObject("Piece");
