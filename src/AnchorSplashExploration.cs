@@ -30,7 +30,7 @@ namespace explorationbridge
         private void Awake()
         {
             helper = new Crest.SampleHeightHelper();
-            pos = anchor.transform.Find("bottom att").transform.position;
+            pos = anchor.transform.Find("bottom att").position;
         }
 
         private void Update()
@@ -38,7 +38,7 @@ namespace explorationbridge
 
             length = ropeController.currentLength;
             // Re-read every frame because the anchor moves under physics once unlocked.
-            pos = anchor.transform.Find("bottom att").transform.position;
+            pos = anchor.transform.Find("bottom att").position;
             // a pay-out breaks the run of wound frames
             if (length > 0)
                 frameCounter = 0;
@@ -84,7 +84,7 @@ namespace explorationbridge
                 {
                     if (!anchorLocked)
                     {
-                        splash.transform.position = new Vector3(pos.x, pos.y - 0.5f, pos.z); // An adjustment has been made here so that the splash is always slightly below the water to prevent floaters.
+                        splash.position = new Vector3(pos.x, pos.y - 0.5f, pos.z); // An adjustment has been made here so that the splash is always slightly below the water to prevent floaters.
                         particle.Play();
                         audio.Play();
                         animPlayed = true;
